@@ -1,0 +1,7 @@
+namespace Melbetro.RpgMaker
+{
+    public interface Data
+    {
+        string ClassName { get; }
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Melbetro.RpgMaker
+{
+	public class GameFileSource_Directory : IGameFileSource
+	{
+		private readonly string gameDirectory;
+		private readonly Stream rgss3aStream;
+		private readonly RpgMakerPatcher.Archive rgss3aContents;
+
+		public GameFileSource_Directory(string gameDirectory, bool loadRgss3a)
+		{
+			this.gameDirectory = gameDirectory;
+			if (loadRgss3a && File.Exists(Path.Combine(gameDirectory, "game.rgss3a")))
+			{
+				rgss3aStream = File.OpenRead(Path.Combine(gameDirectory, "game.rgss3a"));
+				rgss3aContents = new RpgMakerPatcher.Archive(rgss3aStream);
+			}
+		}
+
+		public byte[] ReadAllBytes(string filename, bool throwOnFailure)
+		{
+			if (Path.IsPathRooted(filename))
+				throw new NotImplementedException("invalid filename");
+			if (filename.IndexOf('/') != -1)
+				throw new NotImplementedException("invalid filename");
+
+			if (rgss3aContents != null)
+			{
+				RpgMakerPatcher.Archive.File archiveInner;
+				if (rgss3aContents.Contents.TryGetValue(filename.ToLowerInvariant(), out archiveInner))
+				{
+					var data = archiveInner.GetFileData();
+					RpgMakerPatcher.Archive.ProcessFileData(data, archiveInner.XorBase);
+					return data;
+				}
+			}
+
+			if (File.Exists(Path.Combine(gameDirectory, filename)))
+				return File.ReadAllBytes(Path.Combine(gameDirectory, filename));
+
+			if (throwOnFailure)
+				throw new FileNotFoundException(filename);
+			return null;
+		}
+
+		public List<string> EnumerateFiles(string subDirectory, SearchOption searchOptions)
+		{
+			if (Path.IsPathRooted(subDirectory))
+				throw new NotImplementedException("invalid path");
+
+			var set = new HashSet<string>();
+
+			if (rgss3aContents != null)
+			{
+				var realFrom = subDirectory.ToLowerInvariant();
+				foreach (var entry in rgss3aContents.Contents.Keys)
+				{
+					var x = entry;
+					if (x.StartsWith(realFrom))
+						set.Add(x);
+				}
+			}
+
+			foreach (var _file in RpgMakerPatcher._PathUtils.GetFiles(gameDirectory, subDirectory, "*", searchOptions))
+			{
+				var file = _file;
+				set.Add(file);
+			}
+			return new List<string>(set);
+		}
+	}
+}
