@@ -35,7 +35,7 @@ namespace RpgMakerPatcher {
 					throw new NotImplementedException("Internal Error #23");
 
 				if (file.InvariantFilename == "game.rgss3a") {
-					using (FileStream fileStream = File.OpenRead(Path.Combine(path, file.OriginalFilename))) {
+					using (FileStream fileStream = File.OpenRead(Path.Combine(path, file.OriginalFilename.ToSystemPath()))) {
 						Archive arch = new Archive(fileStream);
 						Dictionary<Q_Filename, HashedDataElement> rgFromHashTree = new Dictionary<Q_Filename, HashedDataElement>();
 						foreach (KeyValuePair<string, Archive.File> archFile in arch.Contents) {
@@ -46,7 +46,7 @@ namespace RpgMakerPatcher {
 						fromHashTree.Add(file, new HashedDataElement_Rgss3a(dataStore, new HashedDataElement_Tree(dataStore, rgFromHashTree), arch.HeaderXorBase, arch.HeaderExtra3));
 					}
 				} else {
-					fromHashTree.Add(file, new HashedDataElement_Blob(dataStore, File.ReadAllBytes(Path.Combine(path, file.OriginalFilename))));
+					fromHashTree.Add(file, new HashedDataElement_Blob(dataStore, File.ReadAllBytes(Path.Combine(path, file.OriginalFilename.ToSystemPath()))));
 				}
 				progress(++pos, fileList.Count);
 			}

@@ -11,10 +11,10 @@ namespace RpgMakerPatcher {
 		public static IEnumerable<string> GetFiles(string baseDirectory, string subDirectory, string pattern, SearchOption searchOption) {
 			string dir = baseDirectory;
 			if (!string.IsNullOrEmpty(subDirectory))
-				dir = Path.Combine(baseDirectory, subDirectory);
+				dir = Path.Combine(baseDirectory, subDirectory.ToSystemPath());
 			if (Directory.Exists(dir)) {
 				foreach (string v in Directory.GetFiles(dir, pattern, searchOption))
-					yield return v.TrimBaseDirectory(baseDirectory);
+					yield return v.TrimBaseDirectory(baseDirectory).Replace(Path.DirectorySeparatorChar, '\\');
 			}
 		}
 
@@ -27,6 +27,13 @@ namespace RpgMakerPatcher {
 				filename = filename.Substring(1);
 
 			return filename;
+		}
+
+		/// <summary>
+		/// A relative name in the code's form (\-separated) in the file system's form.
+		/// </summary>
+		public static string ToSystemPath(this string relativeName) {
+			return relativeName.Replace('\\', Path.DirectorySeparatorChar);
 		}
 
 	}

@@ -15,7 +15,7 @@ namespace Melbetro
 			return thunk(invokee, args);
 		}
 
-		public static object InvokeConstructor_NoCatch(this ConstructorInfo method, object[] args)
+		public static object InvokeConstructor_NoCatch(this ConstructorInfo method, params object[] args)
 		{
 			var thunk = methodThunkCache.GetOrAdd(method, m => MakeDelegateForConstructor(method));
 			return thunk(null, args);

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-namespace Melbetro.RpgMaker.RubyMarshal
+namespace Melbetro.RpgMaker
 {
     public class DataReader
     {

@@ -2,7 +2,7 @@ using Melbetro.Extensions;
 using System;
 using System.Collections.Generic;
 
-namespace Melbetro.RpgMaker.RubyMarshal
+namespace Melbetro.RpgMaker
 {
     [RubyClassBind("Array")]
     public class EventCommandList

@@ -1,0 +1,6 @@
+namespace RpgMakerPatcher {
+	public interface DataSource {
+		int Length { get; }
+		byte[] GetData();
+	}
+}
