@@ -398,4 +398,178 @@ namespace Melbetro.RpgMaker
         [BindToRubyObject("parameters/1")]
         long param1 { get; }
     }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(0, "end of list or branch")]
+    public interface EventCommand_0 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(112, "loop")]
+    public interface EventCommand_112 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(113, "break loop")]
+    public interface EventCommand_113 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(115, "exit event processing")]
+    public interface EventCommand_115 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(140, "change vehicle BGM")]
+    public interface EventCommand_140 : EventCommandBase
+    {
+        [BindToRubyObject("parameters/0")]
+        long param0 { get; }
+        [BindToRubyObject("parameters/1")]
+        BGM param1 { get; }
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(206, "get on/off vehicle")]
+    public interface EventCommand_206 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(214, "erase event")]
+    public interface EventCommand_214 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(217, "gather followers")]
+    public interface EventCommand_217 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(221, "fade out screen")]
+    public interface EventCommand_221 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(222, "fade in screen")]
+    public interface EventCommand_222 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(243, "save BGM")]
+    public interface EventCommand_243 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(244, "resume BGM")]
+    public interface EventCommand_244 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(251, "stop SE")]
+    public interface EventCommand_251 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(340, "abort battle")]
+    public interface EventCommand_340 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(351, "open menu screen")]
+    public interface EventCommand_351 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(352, "open save screen")]
+    public interface EventCommand_352 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(353, "game over")]
+    public interface EventCommand_353 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(354, "return to title screen")]
+    public interface EventCommand_354 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(403, "when cancel")]
+    public interface EventCommand_403 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(404, "end of choices")]
+    public interface EventCommand_404 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(411, "else")]
+    public interface EventCommand_411 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(412, "end of conditional branch")]
+    public interface EventCommand_412 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(413, "repeat above")]
+    public interface EventCommand_413 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(601, "if win")]
+    public interface EventCommand_601 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(602, "if escape")]
+    public interface EventCommand_602 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(603, "if lose")]
+    public interface EventCommand_603 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(604, "end of battle branches")]
+    public interface EventCommand_604 : EventCommandBase
+    {
+    }
+
+    [RubyClassBind("RPG::EventCommand")]
+    [EventCommandClass(655, "run script - extra")]
+    public interface EventCommand_655 : EventCommandBase
+    {
+        [BindToRubyObject("parameters/0")]
+        ScriptString param0 { get; }
+    }
 }
