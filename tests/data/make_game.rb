@@ -1,6 +1,6 @@
 # Test data, written by Ruby's own Marshal: ruby make_game.rb OUTDIR
 # OUTDIR/v1 and OUTDIR/v2: a tiny VX Ace game in two versions (plain files);
-# OUTDIR/packed: v1 with Data and Graphics packed into Game.rgss3a; OUTDIR/rtp: an RTP folder
+# OUTDIR/packed and packed2: v1 and v2 with Data and Graphics packed into Game.rgss3a; OUTDIR/rtp: an RTP folder
 # holding a graphic the games lack; OUTDIR/xp: a tiny RPG Maker XP game.
 require 'zlib'
 require 'fileutils'
@@ -127,6 +127,8 @@ game(File.join(out, 'packed'), 1)
 FileUtils.mkdir_p(File.join(out, 'packed', 'Audio', 'SE'))
 File.write(File.join(out, 'packed', 'Audio', 'SE', 'Bell.txt'), "ding\n")
 pack(File.join(out, 'packed'))
+game(File.join(out, 'packed2'), 2)
+pack(File.join(out, 'packed2'))
 png(File.join(out, 'rtp', 'Graphics', 'Characters', 'Actor1.png'), 384, 256, [224, 192, 0])
 
 xp = File.join(out, 'xp', 'Data'); FileUtils.mkdir_p(xp)
