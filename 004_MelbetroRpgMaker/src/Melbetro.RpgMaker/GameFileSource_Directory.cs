@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using RpgMakerPatcher;
 
 namespace Melbetro.RpgMaker
 {
@@ -13,9 +14,9 @@ namespace Melbetro.RpgMaker
 		public GameFileSource_Directory(string gameDirectory, bool loadRgss3a)
 		{
 			this.gameDirectory = gameDirectory;
-			if (loadRgss3a && File.Exists(Path.Combine(gameDirectory, "game.rgss3a")))
+			if (loadRgss3a && File.Exists(Path.Combine(gameDirectory, "Game.rgss3a")))
 			{
-				rgss3aStream = File.OpenRead(Path.Combine(gameDirectory, "game.rgss3a"));
+				rgss3aStream = File.OpenRead(Path.Combine(gameDirectory, "Game.rgss3a"));
 				rgss3aContents = new RpgMakerPatcher.Archive(rgss3aStream);
 			}
 		}
@@ -38,8 +39,8 @@ namespace Melbetro.RpgMaker
 				}
 			}
 
-			if (File.Exists(Path.Combine(gameDirectory, filename)))
-				return File.ReadAllBytes(Path.Combine(gameDirectory, filename));
+			if (File.Exists(Path.Combine(gameDirectory, filename.ToSystemPath())))
+				return File.ReadAllBytes(Path.Combine(gameDirectory, filename.ToSystemPath()));
 
 			if (throwOnFailure)
 				throw new FileNotFoundException(filename);
@@ -55,7 +56,7 @@ namespace Melbetro.RpgMaker
 
 			if (rgss3aContents != null)
 			{
-				var realFrom = subDirectory.ToLowerInvariant();
+				var realFrom = subDirectory?.ToLowerInvariant() ?? "";
 				foreach (var entry in rgss3aContents.Contents.Keys)
 				{
 					var x = entry;

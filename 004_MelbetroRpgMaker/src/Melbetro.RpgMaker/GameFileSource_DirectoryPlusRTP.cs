@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using Melbetro.Extensions;
+using RpgMakerPatcher;
 
 namespace Melbetro.RpgMaker
 {
@@ -25,8 +26,8 @@ namespace Melbetro.RpgMaker
             if (b != null)
                 return b;
 
-            if (rtpPath != null && File.Exists(Path.Combine(rtpPath, filename)))
-                return File.ReadAllBytes(Path.Combine(rtpPath, filename));
+            if (rtpPath != null && File.Exists(Path.Combine(rtpPath, filename.ToSystemPath())))
+                return File.ReadAllBytes(Path.Combine(rtpPath, filename.ToSystemPath()));
 
             if (throwOnFailure)
             {

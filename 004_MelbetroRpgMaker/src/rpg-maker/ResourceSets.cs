@@ -67,7 +67,7 @@ namespace Melbetro.RpgMaker
             ObjectBindingMap = new RubyObjectBindingMap();
             foreach (string f in gameDirectory.EnumerateFiles("Data", SearchOption.TopDirectoryOnly))
                 if (f.EndsWith(".rxdata"))
-                    dataFileBytes.Add(Path.GetFileNameWithoutExtension(f).ToLowerInvariant(), ReadFile(f));
+                    dataFileBytes.Add(Path.GetFileNameWithoutExtension(RpgMakerPatcher._PathUtils.ToSystemPath(f)).ToLowerInvariant(), ReadFile(f));
         }
 
         public override TileSet GetTileSet(Data tileSet)

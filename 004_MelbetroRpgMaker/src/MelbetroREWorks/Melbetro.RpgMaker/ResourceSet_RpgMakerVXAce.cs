@@ -29,7 +29,7 @@ namespace Melbetro.RpgMaker
             {
                 if (filename.EndsWith(".rvdata2"))
                 {
-                    var shortname = Path.GetFileNameWithoutExtension(filename).ToLowerInvariant();
+                    var shortname = Path.GetFileNameWithoutExtension(RpgMakerPatcher._PathUtils.ToSystemPath(filename)).ToLowerInvariant();
                     dataFileBytes.Add(shortname, ReadFile(filename));
                 }
             }
