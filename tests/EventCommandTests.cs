@@ -95,6 +95,15 @@ namespace Melbetro.Tests
             Assert.Equal(1, move.Get("code").ToInteger());
         }
 
+        [Fact]
+        public void NumbersInTextAreDecimalOrHex()
+        {
+            var line = CommandTextReader.TokenizeLines(new List<string> { "ChangeSwitch(0x1F,-5,12) // comment" }).Single();
+            var parameters = new CommandTextReader(objectMap).ReadCommand2(0, line).Get("parameters");
+            Assert.Equal(121, ClassIDs.eventTypeToCode[typeof(EventCommand_ChangeSwitch)]);
+            Assert.Equal(new long[] { 31, -5, 12 }, parameters.GetArrayElements().Select(p => p.Second.ToInteger()));
+        }
+
         [Theory]
         [InlineData("ok()\n101(\"unclosed)", 2)]
         [InlineData("121(1,1,0", 1)]

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Melbetro.RpgMaker;
@@ -16,6 +17,13 @@ namespace Melbetro.Tests
             var bytes = GameData.Read("v1", Path.Combine("Data", file));
             var data = DataReader.Read(new ByteSlice(bytes));
             Assert.Equal(bytes, DataWriter.ToArray(data));
+        }
+
+        [Fact]
+        public void TruncatedDataFailsInsteadOfReadingPastTheEnd()
+        {
+            var bytes = GameData.Read("v1", "Data/Actors.rvdata2");
+            Assert.Throws<IndexOutOfRangeException>(() => DataReader.Read(new ByteSlice(bytes.Take(bytes.Length - 3).ToArray())));
         }
 
         [Fact]

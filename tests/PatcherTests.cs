@@ -81,6 +81,7 @@ namespace Melbetro.Tests
             Assert.Equal("", error);
             Assert.NotEmpty(progress);
             Assert.Equal(GameData.Read("packed2", "Game.ini"), File.ReadAllBytes(Path.Combine(game, "Game.ini")));
+            Assert.Equal("ding\n", File.ReadAllText(Path.Combine(game, "Audio", "SE", "Bell.txt")));
             var archive = new Archive(File.OpenRead(Path.Combine(game, "Game.rgss3a")));
             var expected = new Archive(new MemoryStream(GameData.Read("packed2", "Game.rgss3a")));
             Assert.Equal(expected.Contents.Keys.OrderBy(x => x), archive.Contents.Keys.OrderBy(x => x));
