@@ -95,7 +95,7 @@ def game(dir, variant)
     [22, 'Main', Zlib::Deflate.deflate("rgss_main { SceneManager.run }\n")]])
   terms = RPG.obj(RPG::System::Terms, basic: ['Level', 'Lv'], params: ['Max HP', 'Max MP'], etypes: ['Weapon'], commands: ['Fight'])
   save.('System.rvdata2', RPG.obj(RPG::System, game_title: 'Tiny Quest', version_id: 1234, magic_number: 1234567890,
-    party_members: [1, 2], numbers: [-124, -300, -70000, 123, 70000, 2**40, -2**40], switches: [nil, 'Door open', ''], variables: [nil, 'Steps'], start_map_id: 1, terms: terms))
+    party_members: [1, 2], numbers: [-124, -300, -70000, 123, 70000, 2**40, -2**40, terms, terms], switches: [nil, 'Door open', ''], variables: [nil, 'Steps'], start_map_id: 1, terms: terms))
   File.write(File.join(dir, 'Game.ini'), "[Game]\nRTP=RPGVXAce\nTitle=Tiny Quest\n")
   png(File.join(dir, 'Graphics', 'Tilesets', 'A1.png'), 512, 384, [48, 96, 192])
   png(File.join(dir, 'Graphics', 'Tilesets', 'A2.png'), 512, 384, [64, 160, 64])

@@ -10,7 +10,7 @@ namespace Melbetro.RpgMaker
     {
         private uint length;
         private readonly List<DataSymbol> symbolBackrefs = new List<DataSymbol>();
-        private readonly List<DataObjectBase> objectBackrefs = new List<DataObjectBase>();
+        private readonly List<Data> objectBackrefs = new List<Data>();
 
         private DataReader()
         {
@@ -121,7 +121,9 @@ namespace Melbetro.RpgMaker
                         if (x > 9223372036854775807L)
                             throw new NotImplementedException("TODO: bigger BIGNUMs");
 
-                        return DataFixnum.Make(sign == '+' ? (long)x : -(long)x);
+                        var big = DataFixnum.Make(sign == '+' ? (long)x : -(long)x);
+                        objectBackrefs.Add(big); // Ruby counts a bignum in its object table
+                        return big;
                     }
                 case 'o':
                     return ReadObject(ref file);

@@ -169,6 +169,7 @@ namespace Melbetro.RpgMaker
                 else
                 {
                     writer.Write((byte)'l');
+                    nextObjectBackref++; // Ruby counts a bignum in its object table
                     writer.Write((byte)(fixnum.Value >= 0 ? '+' : '-'));
 
                     var absFixnum = Math.Abs(fixnum.Value);
