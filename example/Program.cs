@@ -70,12 +70,13 @@ namespace Example
             var store = new HashedDataStore_TempFile();
             try
             {
-                var oldTree = store.AddDirectory(Path.GetFullPath(oldDirectory));
+                oldDirectory = Path.GetFullPath(oldDirectory);
+                var oldTree = store.AddDirectory(oldDirectory);
                 var newTree = store.AddDirectory(Path.GetFullPath(newDirectory));
                 outDirectory = Path.GetFullPath(outDirectory);
                 // MakePatch copies RpgMakerPatcher.dll from the current folder
                 Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-                Patcher.MakePatch(store, oldTree, newTree, "Updates {0} to the new version.".F(Path.GetFileName(Path.GetFullPath(oldDirectory))), outDirectory, "Patch");
+                Patcher.MakePatch(store, oldTree, newTree, "Updates {0} to the new version.".F(Path.GetFileName(oldDirectory)), outDirectory, "Patch");
                 Console.WriteLine("wrote {0}", Path.Combine(outDirectory, "Patch.exe"));
             }
             finally
