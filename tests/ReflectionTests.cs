@@ -27,5 +27,11 @@ namespace Melbetro.Tests
             Assert.Contains("'Run'", ex.Message);
             Assert.Throws<NotImplementedException>(() => ii.SetMemberImplementationStrategy("Missing", new UninitializedPropertyStrategy()));
         }
+
+        [Fact]
+        public void InvokeNoCatchCallsAValueTypesMethodOnTheBoxedValue()
+        {
+            Assert.Equal(1, typeof(int).GetMethod("CompareTo", new[] { typeof(int) }).Invoke_NoCatch(5, new object[] { 3 }));
+        }
     }
 }

@@ -31,7 +31,8 @@ namespace Melbetro
 			if (!method.IsStatic)
 			{
 				gen.Emit(OpCodes.Ldarg_0);
-				gen.Emit(OpCodes.Unbox_Any, method.DeclaringType);
+				// a value type's method takes its receiver by reference: the boxed value itself
+				gen.Emit(method.DeclaringType.IsValueType ? OpCodes.Unbox : OpCodes.Unbox_Any, method.DeclaringType);
 			}
 
 			ParameterInfo[] ps = method.GetParameters();
@@ -43,7 +44,7 @@ namespace Melbetro
 				gen.Emit(OpCodes.Unbox_Any, ps[i].ParameterType);
 			}
 
-			if (method.IsStatic)
+			if (method.IsStatic || method.DeclaringType.IsValueType)
 				gen.Emit(OpCodes.Call, method);
 			else
 				gen.Emit(OpCodes.Callvirt, method);
