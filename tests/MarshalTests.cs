@@ -20,6 +20,13 @@ namespace Melbetro.Tests
         }
 
         [Fact]
+        public void AnObjectWithMarshalDumpIsCountedBeforeItsContents()
+        {
+            var bytes = GameData.Read("marshal", "Dumped.rvdata2");
+            Assert.Equal(bytes, DataWriter.ToArray(DataReader.Read(new ByteSlice(bytes))));
+        }
+
+        [Fact]
         public void TruncatedDataFailsInsteadOfReadingPastTheEnd()
         {
             var bytes = GameData.Read("v1", "Data/Actors.rvdata2");

@@ -1,7 +1,7 @@
 # Test data, written by Ruby's own Marshal: ruby make_game.rb OUTDIR
 # OUTDIR/v1 and OUTDIR/v2: a tiny VX Ace game in two versions (plain files);
 # OUTDIR/packed and packed2: v1 and v2 with Data and Graphics packed into Game.rgss3a; OUTDIR/rtp: an RTP folder
-# holding a graphic the games lack; OUTDIR/xp: a tiny RPG Maker XP game.
+# holding a graphic the games lack; OUTDIR/xp: a tiny RPG Maker XP game; OUTDIR/marshal: see below.
 require 'zlib'
 require 'fileutils'
 out = ARGV[0] or abort 'usage: make_game.rb OUTDIR'
@@ -130,6 +130,11 @@ game(File.join(out, 'v2'), 2)
   pack(File.join(out, name))
 end
 png(File.join(out, 'rtp', 'Graphics', 'Characters', 'Actor1.png'), 384, 256, [224, 192, 0])
+
+# OUTDIR/marshal: an object with marshal_dump (Marshal type U) whose dump holds a string that is linked again after it
+class Dumped; def initialize(v) @v = v end; def marshal_dump() [@v] end; end
+shared = 'shared'; FileUtils.mkdir_p(File.join(out, 'marshal'))
+File.binwrite(File.join(out, 'marshal', 'Dumped.rvdata2'), Marshal.dump([Dumped.new(shared), shared]))
 
 xp = File.join(out, 'xp', 'Data'); FileUtils.mkdir_p(xp)
 xsave = ->(name, obj) { File.binwrite(File.join(xp, name), Marshal.dump(obj)) }

@@ -85,9 +85,11 @@ namespace Melbetro.RpgMaker
                 case 'U':
                     {
                         var customMarshalTypeName = ReadSymbol(ref file);
+                        var backrefIndex = objectBackrefs.Count;
+                        objectBackrefs.Add(null); // Ruby counts the object before its contents
                         var obj = ReadRecord(ref file);
                         var dobj = new DataObjectCustomMarshal2(customMarshalTypeName.SymName.ToString(), obj);
-                        objectBackrefs.Add(dobj);
+                        objectBackrefs[backrefIndex] = dobj;
                         return dobj;
                     }
                 case 'c':
