@@ -129,6 +129,7 @@ namespace Melbetro.RpgMaker
 						break;
 
 					case "strings":
+						if (line.TokenAt(index + 1).Type != TokenType.LParen) throw new ParseFailException(line, "expected ( after 'strings'");
 						{
 							index += 2;
 							var array = ReadParameterList2(indentBase, line, ref index);

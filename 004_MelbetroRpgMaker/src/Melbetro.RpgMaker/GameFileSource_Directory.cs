@@ -5,7 +5,7 @@ using RpgMakerPatcher;
 
 namespace Melbetro.RpgMaker
 {
-	public class GameFileSource_Directory : IGameFileSource
+	public class GameFileSource_Directory : IGameFileSource, IDisposable
 	{
 		private readonly string gameDirectory;
 		private readonly Stream rgss3aStream;
@@ -60,7 +60,7 @@ namespace Melbetro.RpgMaker
 				foreach (var entry in rgss3aContents.Contents.Keys)
 				{
 					var x = entry;
-					if (x.StartsWith(realFrom))
+					if (x.IsInDirectory(realFrom, searchOptions))
 						set.Add(x);
 				}
 			}
@@ -71,6 +71,11 @@ namespace Melbetro.RpgMaker
 				set.Add(file);
 			}
 			return new List<string>(set);
+		}
+
+		public void Dispose()
+		{
+			rgss3aStream?.Dispose();
 		}
 	}
 }

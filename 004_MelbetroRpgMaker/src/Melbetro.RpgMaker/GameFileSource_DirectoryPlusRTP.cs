@@ -7,7 +7,7 @@ using RpgMakerPatcher;
 
 namespace Melbetro.RpgMaker
 {
-    public class GameFileSource_DirectoryPlusRTP : IGameFileSource
+    public class GameFileSource_DirectoryPlusRTP : IGameFileSource, System.IDisposable
     {
         private readonly GameFileSource_Directory inner;
         private readonly string rtpPath;
@@ -45,19 +45,28 @@ namespace Melbetro.RpgMaker
             return inner.EnumerateFiles(subDirectory, searchOptions);
         }
 
+        public void Dispose()
+        {
+            inner.Dispose();
+        }
+
         private static object ReadRegistryKey(RegistryKey baseKey, params string[] path)
         {
             var r = baseKey;
 
             for (int i = 0; i < path.Length - 1; i++)
             {
+                var parent = r;
                 r = r.OpenSubKey(path[i]);
+                if (parent != baseKey)
+                    parent.Dispose();
                 if (r == null)
                     return null;
 
             }
 
-            return r.GetValue(path.Last());
+            using (r)
+                return r.GetValue(path.Last());
         }
     }
 }

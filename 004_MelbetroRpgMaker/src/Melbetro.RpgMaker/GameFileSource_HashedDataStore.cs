@@ -64,11 +64,11 @@ namespace Melbetro.RpgMaker
 
             if (rgss3a != null)
                 foreach (var x in rgss3a.Inner.contents)
-                    if (x.Key.InvariantFilename.StartsWith(prefix))
+                    if (x.Key.InvariantFilename.IsInDirectory(prefix, searchOptions))
                         set.Add(x.Key.InvariantFilename);
 
             foreach (var x in root.contents)
-                if (x.Key.InvariantFilename.StartsWith(prefix))
+                if (x.Key.InvariantFilename.IsInDirectory(prefix, searchOptions))
                     set.Add(x.Key.InvariantFilename);
 
             return new List<string>(set);

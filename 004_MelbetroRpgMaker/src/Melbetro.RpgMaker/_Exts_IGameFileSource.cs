@@ -22,5 +22,11 @@ namespace Melbetro.RpgMaker
                     dest.Add(line);
                 }
         }
+
+        /// <summary>Whether a name (\-separated) under the prefix stands in that folder's tree, or for TopDirectoryOnly in the folder itself.</summary>
+        internal static bool IsInDirectory(this string name, string prefix, SearchOption searchOptions)
+        {
+            return name.StartsWith(prefix) && (searchOptions == SearchOption.AllDirectories || name.Substring(prefix.Length).TrimStart('\\').IndexOf('\\') == -1);
+        }
     }
 }

@@ -33,14 +33,14 @@ namespace Melbetro.RpgMaker
             var versions = new HashSet<string>();
             foreach (string gd in gameDirectory.EnumerateFiles(null, SearchOption.TopDirectoryOnly))
             {
-                var lower = gd;
+                var lower = gd.ToLowerInvariant();
                 if (lower.EndsWith(".rgssad")) versions.Add("XP");
                 if (lower.EndsWith(".rgss2a")) versions.Add("VX");
                 if (lower.EndsWith(".rgss3a")) versions.Add("VXAce");
             }
             foreach (string gd in gameDirectory.EnumerateFiles("Data", SearchOption.TopDirectoryOnly))
             {
-                var lower = gd;
+                var lower = gd.ToLowerInvariant();
                 if (lower.EndsWith(".rxdata")) versions.Add("XP");
                 if (lower.EndsWith(".rvdata")) versions.Add("VX");
                 if (lower.EndsWith(".rvdata2")) versions.Add("VXAce");
