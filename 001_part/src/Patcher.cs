@@ -99,8 +99,9 @@ namespace RpgMakerPatcher
             if (!Directory.Exists(outDirectory)) Directory.CreateDirectory(outDirectory);
             var outFilename = Path.Combine(outDirectory, string.Format("{0}.exe", outName));
 
-            var configFile = typeof(Patcher).Assembly.GetManifestResourceStream("RpgMakerPatcher.config.xml");
-            var configFileData = configFile.ReadBytes(checked((int)configFile.Length));
+            byte[] configFileData;
+            using (var configFile = typeof(Patcher).Assembly.GetManifestResourceStream("RpgMakerPatcher.config.xml"))
+                configFileData = configFile.ReadBytes(checked((int)configFile.Length));
 
             PatcherExeBuilder.MakeExe(outDirectory, outFilename, oldTreeHash, newTreeHash, patchData, patchDescriptionLabel);
             File.WriteAllBytes(outFilename + ".config", configFileData);
@@ -120,16 +121,18 @@ namespace RpgMakerPatcher
         }
         static List<byte[]> LoadPatchData(Assembly a)
         {
-            var stream = a.GetManifestResourceStream("PatchData");
-            var reader = new BinaryReader(new MemoryStream(stream.ReadBytes(checked((int)stream.Length))));
-            var count = reader.ReadUInt32();
-            var list = new List<byte[]>();
-            for (int i = 0; i < count; i++)
+            using (var stream = a.GetManifestResourceStream("PatchData"))
+            using (var reader = new BinaryReader(new MemoryStream(stream.ReadBytes(checked((int)stream.Length)))))
             {
-                var size = reader.ReadUInt32();
-                list.Add(reader.ReadBytes_That_Works_Correctly(size));
+                var count = reader.ReadUInt32();
+                var list = new List<byte[]>();
+                for (int i = 0; i < count; i++)
+                {
+                    var size = reader.ReadUInt32();
+                    list.Add(reader.ReadBytes_That_Works_Correctly(size));
+                }
+                return list;
             }
-            return list;
         }
     }
     public class AllHashesVisitor : HashedDataElementVisitor
