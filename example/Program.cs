@@ -76,7 +76,7 @@ namespace Example
                 outDirectory = Path.GetFullPath(outDirectory);
                 // MakePatch copies RpgMakerPatcher.dll from the current folder
                 Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-                Patcher.MakePatch(store, oldTree, newTree, "Updates {0} to the new version.".F(Path.GetFileName(oldDirectory)), outDirectory, "Patch");
+                Patcher.MakePatch(store, oldTree, newTree, "Updates {0} to the new version.".F(Path.GetFileName(oldDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar))), outDirectory, "Patch");
                 Console.WriteLine("wrote {0}", Path.Combine(outDirectory, "Patch.exe"));
             }
             finally
