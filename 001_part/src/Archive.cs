@@ -46,7 +46,7 @@ namespace RpgMakerPatcher
                     HeaderExtra3 = new uint[] { dataLength, xorBase, filePathLength };
                     break;
                 }
-                var filenameBytes = RunXor(reader.ReadBytes_That_Works_Correctly(filePathLength), baseXor).ToArray();
+                var filenameBytes = RunXor(reader.ReadBytes_That_Works_Correctly(filePathLength), baseXor);
                 Func<byte[]> getFileData = () =>
                 {
                     var curPos = stream.Position;
@@ -94,8 +94,8 @@ namespace RpgMakerPatcher
             // in order to write it correctly, but that means that
             // we need to write it twice
             var offsets = files.ToDictionary(x => x.Filename, x => 0u);
-            var headerData = MakeHeader2(headerXorBase, headerExtra3, files, offsets);
-            var length = (uint)headerData.ToArray().Length;
+            var headerData = MakeHeader(headerXorBase, headerExtra3, files, offsets);
+            var length = (uint)headerData.Length;
             foreach (var file in files)
             {
                 offsets[file.Filename] = length;
@@ -103,7 +103,7 @@ namespace RpgMakerPatcher
             }
             // recompute header with correct offsets...
             
-            headerData = MakeHeader2(headerXorBase, headerExtra3, files, offsets);
+            headerData = MakeHeader(headerXorBase, headerExtra3, files, offsets);
             var headerBytes = headerData.ToArray();
             outStream.Write(headerBytes, 0, headerBytes.Length);
             foreach (var file in files)
@@ -114,7 +114,7 @@ namespace RpgMakerPatcher
                 fileWrittenCallback();
             }
         }
-        private static MemoryStream MakeHeader2(uint archiveKey, uint[] archiveExtra, List<WriteArchive_File> files, Dictionary<string, uint> startOffsets)
+        private static MemoryStream MakeHeader(uint archiveKey, uint[] archiveExtra, List<WriteArchive_File> files, Dictionary<string, uint> startOffsets)
         {
             var memoryStream = new MemoryStream();
             var stream = new BinaryWriter(memoryStream);

@@ -90,10 +90,9 @@ namespace RpgMakerPatcher
             var oldTree = AllHashesVisitor.FromTree(dataStore, oldTreeHash);
             var newTree = AllHashesVisitor.FromTree(dataStore, newTreeHash);
             var hashesNeeded = new HashSet<string>();
-            string hash;
-            foreach (var x in oldTree.allNonBlobs) { hash = x; hashesNeeded.Add(hash); }
-            foreach (var x in newTree.allNonBlobs) { hash = x; hashesNeeded.Add(hash); }
-            foreach (var x in newTree.allHashes) { hash = x; if (!oldTree.allHashes.Contains(hash)) hashesNeeded.Add(hash); }
+            foreach (var hash in oldTree.allNonBlobs) hashesNeeded.Add(hash);
+            foreach (var hash in newTree.allNonBlobs) hashesNeeded.Add(hash);
+            foreach (var hash in newTree.allHashes) if (!oldTree.allHashes.Contains(hash)) hashesNeeded.Add(hash);
             var patchData = MakePatchData(dataStore, hashesNeeded);
 
             if (!Directory.Exists(outDirectory)) Directory.CreateDirectory(outDirectory);

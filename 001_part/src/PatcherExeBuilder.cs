@@ -23,7 +23,7 @@ namespace RpgMakerPatcher
 
             var mainMethod = typeBuilder.DefineMethod(
                 "Main",
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Static,
+                MethodAttributes.Public | MethodAttributes.Static,
                 typeof(void),
                 new Type[] { });
 
@@ -36,7 +36,7 @@ namespace RpgMakerPatcher
             var method = typeof(Patcher).GetMethod("RunPatchUI").MakeGenericMethod(typeBuilder);
             generator.Emit(OpCodes.Call, method);
             generator.Emit(OpCodes.Ret);
-            var type = typeBuilder.CreateType();
+            typeBuilder.CreateType();
             assemBuilder.SetEntryPoint(mainMethod);
             assemBuilder.Save(Path.GetFileName(outFilename));
         }

@@ -60,8 +60,7 @@ namespace Melbetro
 
 			gen.Emit(OpCodes.Ret);
 
-			var del = (Func<object, object[], object>)dm.CreateDelegate(typeof(Func<object, object[], object>));
-			return del;
+			return (Func<object, object[], object>)dm.CreateDelegate(typeof(Func<object, object[], object>));
 		}
 
 		static Func<object, object[], object> MakeDelegateForConstructor(ConstructorInfo method)
@@ -86,8 +85,7 @@ namespace Melbetro
 			gen.Emit(OpCodes.Castclass, typeof(object));
 			gen.Emit(OpCodes.Ret);
 
-			var del = (Func<object, object[], object>)dm.CreateDelegate(typeof(Func<object, object[], object>));
-			return del;
+			return (Func<object, object[], object>)dm.CreateDelegate(typeof(Func<object, object[], object>));
 		}
 
 		public static object CreateInstanceExactTypes(this Type type, Type[] parameterTypes, params object[] args)

@@ -15,7 +15,7 @@ namespace Melbetro.Reflection
 
 			if (pi.CanRead)
 			{
-				MethodBuilder getMethod = type.DefineMethod("get_" + pi.Name, MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.SpecialName, pi.PropertyType, new Type[0]);
+				MethodBuilder getMethod = type.DefineMethod("get_" + pi.Name, MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.SpecialName, pi.PropertyType, new Type[0]);
 
 				ILGenerator getGen = getMethod.GetILGenerator();
 				getGen.Emit(OpCodes.Ldarg_0);
@@ -27,7 +27,7 @@ namespace Melbetro.Reflection
 			}
 			if (pi.CanWrite)
 			{
-				MethodBuilder setMethod = type.DefineMethod("set_" + pi.Name, MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.SpecialName, typeof(void), new Type[] { pi.PropertyType });
+				MethodBuilder setMethod = type.DefineMethod("set_" + pi.Name, MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.SpecialName, typeof(void), new Type[] { pi.PropertyType });
 
 				ILGenerator setGen = setMethod.GetILGenerator();
 				setGen.Emit(OpCodes.Ldarg_0);

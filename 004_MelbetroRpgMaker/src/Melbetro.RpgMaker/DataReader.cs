@@ -120,7 +120,7 @@ namespace Melbetro.RpgMaker
                         ulong x = 0;
                         for (int i = 0; i < words; i++)
                             x |= ((ulong)file.SliceU16()) << (i * 16);
-                        if (x > 9223372036854775807L)
+                        if (x > long.MaxValue)
                             throw new NotImplementedException("TODO: bigger BIGNUMs");
 
                         var big = DataFixnum.Make(sign == '+' ? (long)x : -(long)x);
@@ -317,8 +317,7 @@ namespace Melbetro.RpgMaker
 
         private DataSymbol ReadSymbol(ref ByteSlice file)
         {
-            var t = ReadRecord(ref file);
-            return (DataSymbol)t;
+            return (DataSymbol)ReadRecord(ref file);
         }
 
         private static string ReadUtf8String(ref ByteSlice file)

@@ -35,27 +35,27 @@ namespace Melbetro.RpgMaker
             isDeduplicated = true;
 
             var deduplicationIndex = 0;
-            var d1 = new Dictionary<DataArray, long>();
-            var c2 = new List<DataObject>();
+            var deduplicationIndices = new Dictionary<DataArray, long>();
+            var newCommands = new List<DataObject>();
 
             for (int i = 0; i < commands2.Count; i++)
             {
-                c2.Add(commands2[i]);
+                newCommands.Add(commands2[i]);
 
-                switch (c2.Last().Get("code").ToInteger())
+                switch (newCommands.Last().Get("code").ToInteger())
                 {
                     case 101: //  Show Message (Face)
                         {
                             var p = (DataArray)commands2[i].Get("parameters");
                             long did;
-                            if (!d1.TryGetValue(p, out did))
-                                d1.Add(p, did = ++deduplicationIndex);
+                            if (!deduplicationIndices.TryGetValue(p, out did))
+                                deduplicationIndices.Add(p, did = ++deduplicationIndex);
                             p.Set(4, DataFixnum.Make(did));
                         }
                         break;
                     case 205:   //  Set Movement Route
                         {
-                            var current = (EventCommand_205)LoadCommand(c2.Last(), objectMap);
+                            var current = (EventCommand_205)LoadCommand(newCommands.Last(), objectMap);
                             bool ok = false;
                             var ii = i;
                             foreach (var move in current.param1.list)
@@ -77,7 +77,7 @@ namespace Melbetro.RpgMaker
                         break;
                     case 402: //  When [**]
                         {
-                            var current = (EventCommand_IfPlayerPicksChoice)LoadCommand(c2.Last(), objectMap);
+                            var current = (EventCommand_IfPlayerPicksChoice)LoadCommand(newCommands.Last(), objectMap);
 
                             for (int ii = i - 1; ii >= 0; ii--)
                             {
@@ -100,7 +100,7 @@ namespace Melbetro.RpgMaker
 
             //  Replace the array
             commands2.RawObject.Properties.Clear();
-            foreach (var x in c2)
+            foreach (var x in newCommands)
                 commands2.RawObject.Append(x);
         }
 
@@ -109,12 +109,12 @@ namespace Melbetro.RpgMaker
             if (!isDeduplicated) throw new NotImplementedException();
             isDeduplicated = false;
 
-            var d1 = new Dictionary<long, DataArray>();
-            var c2 = new List<DataObject>();
+            var savedParameters = new Dictionary<long, DataArray>();
+            var newCommands = new List<DataObject>();
 
             for (int i = 0; i < commands2.Count; i++)
             {
-                c2.Add(commands2[i]);
+                newCommands.Add(commands2[i]);
 
                 switch (commands2[i].Get("code").ToInteger())
                 {
@@ -125,14 +125,14 @@ namespace Melbetro.RpgMaker
                             if (p.Properties.Count >= 5)
                             {
                                 DataArray saved;
-                                if (!d1.TryGetValue(current.DeduplicationIndex, out saved))
+                                if (!savedParameters.TryGetValue(current.DeduplicationIndex, out saved))
                                 {
                                     saved = new DataArray();
                                     saved.Append(p.Properties.GetInteger(0));
                                     saved.Append(p.Properties.GetInteger(1));
                                     saved.Append(p.Properties.GetInteger(2));
                                     saved.Append(p.Properties.GetInteger(3));
-                                    d1.Add(current.DeduplicationIndex, saved);
+                                    savedParameters.Add(current.DeduplicationIndex, saved);
                                 }
                                 current.RawObject.Set("parameters", saved);
                             }
@@ -168,7 +168,7 @@ namespace Melbetro.RpgMaker
                                     wait.Set("parameters", new DataArray());
                                     wait.Get("parameters").Set(0, move.RawObject);
 
-                                    c2.Add(wait);
+                                    newCommands.Add(wait);
                                 }   //  foreach move
                             }
                         }
@@ -197,7 +197,7 @@ namespace Melbetro.RpgMaker
 
             //  Replace the array
             commands2.RawObject.Properties.Clear();
-            foreach (var x in c2)
+            foreach (var x in newCommands)
                 commands2.RawObject.Append(x);
         }
 

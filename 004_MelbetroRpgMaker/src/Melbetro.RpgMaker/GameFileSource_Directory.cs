@@ -59,15 +59,13 @@ namespace Melbetro.RpgMaker
 				var realFrom = subDirectory?.ToLowerInvariant() ?? "";
 				foreach (var entry in rgss3aContents.Contents.Keys)
 				{
-					var x = entry;
-					if (x.IsInDirectory(realFrom, searchOptions))
-						set.Add(x);
+					if (entry.IsInDirectory(realFrom, searchOptions))
+						set.Add(entry);
 				}
 			}
 
-			foreach (var _file in RpgMakerPatcher._PathUtils.GetFiles(gameDirectory, subDirectory, "*", searchOptions))
+			foreach (var file in RpgMakerPatcher._PathUtils.GetFiles(gameDirectory, subDirectory, "*", searchOptions))
 			{
-				var file = _file;
 				set.Add(file);
 			}
 			return new List<string>(set);

@@ -20,38 +20,36 @@ namespace Melbetro.RpgMaker
             rgss3a = root.contents.Where(x => x.Key.InvariantFilename == "game.rgss3a").Select(x => (RpgMakerPatcher.HashedDataElement_Rgss3a)x.Value).SingleOrDefault();
         }
 
-        public string GetHashOfFile(string _filename2)
+        public string GetHashOfFile(string filename)
         {
-            var _filename = new Q_Filename(_filename2);
+            var file = new Q_Filename(filename);
             if (rgss3a != null)
                 foreach (var x in rgss3a.Inner.contents)
-                    if (x.Key.InvariantFilename == _filename.InvariantFilename)
+                    if (x.Key.InvariantFilename == file.InvariantFilename)
                     {
-                        var y = (HashedDataElement_XorBlob)x.Value;
-                        return y.Inner.Hash;
+                        return ((HashedDataElement_XorBlob)x.Value).Inner.Hash;
                     }
             foreach (var x in root.contents)
-                if (x.Key.InvariantFilename == _filename.InvariantFilename)
+                if (x.Key.InvariantFilename == file.InvariantFilename)
                     return x.Value.Hash;
-            throw new NotImplementedException("file doesn't exist: {0}".F(_filename.OriginalFilename));
+            throw new NotImplementedException("file doesn't exist: {0}".F(file.OriginalFilename));
         }
 
-        public byte[] ReadAllBytes(string _filename2, bool throwOnFailure)
+        public byte[] ReadAllBytes(string filename, bool throwOnFailure)
         {
-            var _filename = new Q_Filename(_filename2);
+            var file = new Q_Filename(filename);
             if (rgss3a != null)
                 foreach (var x in rgss3a.Inner.contents)
-                    if (x.Key.InvariantFilename == _filename.InvariantFilename)
+                    if (x.Key.InvariantFilename == file.InvariantFilename)
                     {
-                        var y = (HashedDataElement_XorBlob)x.Value;
-                        return dataStore.GetBlob(y.Inner.Hash);
+                        return dataStore.GetBlob(((HashedDataElement_XorBlob)x.Value).Inner.Hash);
                     }
             foreach (var x in root.contents)
-                if (x.Key.InvariantFilename == _filename.InvariantFilename)
+                if (x.Key.InvariantFilename == file.InvariantFilename)
                     return dataStore.GetBlob(x.Value.Hash);
             if (!throwOnFailure)
                 return null;
-            throw new NotImplementedException("file doesn't exist: {0}".F(_filename.OriginalFilename));
+            throw new NotImplementedException("file doesn't exist: {0}".F(file.OriginalFilename));
         }
 
         public List<string> EnumerateFiles(string subDirectory, SearchOption searchOptions)

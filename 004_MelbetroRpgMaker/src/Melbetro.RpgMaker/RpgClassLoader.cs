@@ -30,9 +30,7 @@ namespace Melbetro.RpgMaker
                 int i = 0;
                 foreach (var str in ((RubyArrayBinder<ScriptString>)obj))
                 {
-                    ScriptString val = str;
-
-                    arr.Properties.Add(DataFixnum.Make(i++), ObjectToData(val));
+                    arr.Properties.Add(DataFixnum.Make(i++), ObjectToData(str));
                 }
 
                 return arr;
@@ -43,22 +41,18 @@ namespace Melbetro.RpgMaker
                 int i = 0;
                 foreach (var str in ((List<ScriptString>)obj))
                 {
-                    ScriptString val = str;
-
-                    arr.Properties.Add(DataFixnum.Make(i++), ObjectToData(val));
+                    arr.Properties.Add(DataFixnum.Make(i++), ObjectToData(str));
                 }
 
                 return arr;
             }
             else if (obj is RpgObject)
             {
-                var rpgObj = (RpgObject)obj;
-                return rpgObj.RawObject;
+                return ((RpgObject)obj).RawObject;
             }
             else if (obj is Data)
             {
-                var data = (Data)obj;
-                return data;
+                return (Data)obj;
             }
             throw new NotImplementedException();
         }

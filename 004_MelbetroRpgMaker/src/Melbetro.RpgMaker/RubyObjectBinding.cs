@@ -178,7 +178,7 @@ namespace Melbetro.RpgMaker
 
             // Create the method to get the property
             var getMethod = type.DefineMethod("get_" + property.Name,
-                MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Virtual |
+                MethodAttributes.Public | MethodAttributes.Virtual |
                 MethodAttributes.HideBySig | MethodAttributes.SpecialName, property.PropertyType, new Type[0]);
             var getIL = getMethod.GetILGenerator();
             getIL.Emit(OpCodes.Ldarg_0);

@@ -80,10 +80,7 @@ namespace Melbetro.RpgMaker
 		{
 			if (tile >= TerrainStartA1 && tile < TerrainEndA1)
 			{
-				Point point;
-				{
-					point = tileMapBigParts[(tile - TerrainStartA1) / (8 * 3 * 2)];
-				}
+				var point = tileMapBigParts[(tile - TerrainStartA1) / (8 * 3 * 2)];
 				return new Sprite(this.tileSetBitmaps[0],
 					GetTerrainSpriteTiled2x3(new Point(subX + point.X * 32, subY + point.Y * 32), tileMapParts[(tile - TerrainStartA1) % 48], shift));
 			}
@@ -131,7 +128,7 @@ namespace Melbetro.RpgMaker
 
 		public Rectangle GetTerrainSpriteTiled2x2(Point terrainPart, ushort tile, int shift)
 		{
-			int n = (tileMapWallParts[(tile - 4352) % 16] >> shift) & 0xF;
+			int n = (tileMapWallParts[(tile - TerrainStartA3) % 16] >> shift) & 0xF;
 
 			return new Rectangle(((n >> 0) & 1) * 32 + terrainPart.X, ((n >> 1) & 1) * 32 + terrainPart.Y, 16, 16);
 		}
