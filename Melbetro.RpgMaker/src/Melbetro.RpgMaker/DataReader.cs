@@ -285,7 +285,7 @@ namespace Melbetro.RpgMaker
             switch ((sbyte)c)
             {
                 case 1:
-                    return (long)file.SliceU8();
+                    return file.SliceU8();
                 case 2:
                     {
                         long x2;

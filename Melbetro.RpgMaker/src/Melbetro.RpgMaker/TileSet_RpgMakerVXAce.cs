@@ -67,7 +67,7 @@ namespace Melbetro.RpgMaker
 
 				var s = new List<string>();
 				for (var lindex = 0; lindex < 9; lindex++)
-					s.Add((string)names.Get((long)lindex).AsString());
+					s.Add((string)names.Get(lindex).AsString());
 
 				for (var lindex = 0; lindex < 9; lindex++)
 					this.tileSetBitmaps.Add((s[lindex] != "")

@@ -24,7 +24,7 @@ namespace Melbetro.RpgMaker
                 throw new NotImplementedException("bad zlib header");
 
             //compressed data
-            using (var inflateSourceStream = new MemoryStream(compressedData.SliceBytes((uint)compressedData.Length - 4).ToArray()))
+            using (var inflateSourceStream = new MemoryStream(compressedData.SliceBytes(compressedData.Length - 4).ToArray()))
             {
                 using (var inflateStream = new DeflateStream(inflateSourceStream, CompressionMode.Decompress))
                 {
